@@ -3,6 +3,7 @@ using System.Drawing;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Tron;
+using Math = System.Math;
 
 namespace Archimedes
 {

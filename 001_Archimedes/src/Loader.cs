@@ -39,9 +39,9 @@ namespace Archimedes
 
             // Texture sequences load a folder of frames, so these paths end in a separator, not a
             // file name.
-            ResMan.LoadTextureSequence("SKYBOX", Entry.m_PathGFX + "SKYBOX\\01\\");
+            ResMan.LoadTextureSequence("SKYBOX", Entry.m_PathGFX + "SKYBOX/01/");
 
-            ResMan.LoadTextureSequence("EXPLOSION01", Entry.m_PathGFX + "EXPLOSIONS\\01\\");
+            ResMan.LoadTextureSequence("EXPLOSION01", Entry.m_PathGFX + "EXPLOSIONS/01/");
 
 
             ResMan.LoadTexture("EXPBLEND", Entry.m_PathGFX + "EXPBLEND.JPG");

@@ -118,7 +118,7 @@ namespace Archimedes
 
         private static Microsoft.DirectX.Direct3D.Texture RandomTexture()
         {
-            int rand = Engine.RandomInt(0, 6);
+            int rand = Engine.RandomInt(0, 7);
             // Cases 3, 4 and 5 all return NEBEL04, which makes it the most common texture. Any
             // value outside 0–6 returns null.
             switch (rand)

@@ -4,6 +4,7 @@ namespace Archimedes
 	using System.Drawing;
 
 	using Tron;
+	using Math = System.Math;
 
 	public class Universe
 	{

@@ -5,6 +5,7 @@ using Tron;
 using DX = Microsoft.DirectX;
 using Direct3D = Microsoft.DirectX.Direct3D;
 using DInput = Microsoft.DirectX.DirectInput;
+using Object = Tron.Object;
 
 namespace Archimedes
 {
@@ -360,7 +361,7 @@ namespace Archimedes
 					}
 			
 					m_SpriteRocks[i].Alpha   = m_Rocks[i].Alpha;
-					m_SpriteRocks[i].World   = DX.Matrix.Scaling(m_SpriteRocks[i].Size) * m_SpriteRocks[i].LookAt(Engine.ActiveCamera.Position-Engine.ActiveCamera.LookAt) * DX.Matrix.Translation( m_Asteroid.Position + m_Dust[i].Position - new DX.Vector3(0,0,9.5f) );			
+					m_SpriteRocks[i].World   = DX.Matrix.Scaling(m_SpriteRocks[i].Size) * m_SpriteRocks[i].LookAt(Engine.ActiveCamera.Position-Engine.ActiveCamera.LookAt) * DX.Matrix.Translation( m_Asteroid.Position + m_Rocks[i].Position - new DX.Vector3(0,0,9.5f) );			
 					m_SpriteRocks[i].Render(time);			
 
 					m_Rocks[i].Update();

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using Tron;
 using DX     = Microsoft.DirectX;
 using DInput = Microsoft.DirectX.DirectInput;
+using Math   = System.Math;
+using Timer  = Tron.Timer;
 
 namespace Archimedes
 {	
@@ -77,8 +79,8 @@ namespace Archimedes
 			m_Camera = new Camera();
 			m_Camera.UserControled = true;
 			
-			m_Input_Keyboard	 = new Input(Handle,InputDeviceType.Keyboard);
-			m_Input_Mouse	     = new Input(Handle,InputDeviceType.Mouse   );			
+			m_Input_Keyboard	 = new Input(Handle,InputDeviceType.KEYBOARD);
+			m_Input_Mouse	     = new Input(Handle,InputDeviceType.MOUSE   );			
 
 			Time                 = 0;			
 

@@ -7,11 +7,11 @@ namespace Archimedes
 	public class Entry
 	{
 		public static Demo demo       = new Demo();
-		public static string m_PathGFX     = @".\DATA\GFX\";
-		public static string m_PathMODELS  = @".\DATA\MODELS\";
-		public static string m_PathSOUNDS  = @".\DATA\SOUNDS\";
-		public static string m_PathTEXT    = @".\DATA\GFX\TEXT\";
-		public static string m_PathCREDITS = @".\DATA\GFX\CREDITS\";
+		public static string m_PathGFX     = @"./DATA/GFX/";
+		public static string m_PathMODELS  = @"./DATA/MODELS/";
+		public static string m_PathSOUNDS  = @"./DATA/SOUNDS/";
+		public static string m_PathTEXT    = @"./DATA/GFX/TEXT/";
+		public static string m_PathCREDITS = @"./DATA/GFX/CREDITS/";
 
 		[STAThread]
 		static void Main()

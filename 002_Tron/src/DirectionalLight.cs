@@ -7,6 +7,10 @@ namespace Tron {
 
         private Vector3 m_Direction;
 
+        public DirectionalLight() {
+            m_Type = LightType.Directional;
+        }
+
         public Vector3 Direction {
             get {
                 return this.m_Direction;

@@ -21,8 +21,8 @@ namespace Tron
         private static Camera m_ActiveCamera = null;
 		private static Matrix m_ProjectionMatrix;
         private static System.Random m_Rnd = null;
-        private static Sprite m_UpperCinemaLine = null;
-        private static Sprite m_BottomCinemaLine = null;
+        private static Microsoft.DirectX.Direct3D.Sprite m_UpperCinemaLine = null;
+        private static Microsoft.DirectX.Direct3D.Sprite m_BottomCinemaLine = null;
         private static Texture m_CinemaTexture = null;
         private static float m_CinemaBorderHeight = 0;
         private static Hashtable m_Lights = new Hashtable();
@@ -117,8 +117,8 @@ namespace Tron
             m_DeviceD3D = new Device(Manager.Adapters[0].Adapter, DeviceType.Hardware, renderTarget, CreateFlags.HardwareVertexProcessing, parms);
             // Fixed seed, so every run produces the same random sequence.
             m_Rnd = new Random(100);
-            m_UpperCinemaLine = new Sprite(m_DeviceD3D);
-            m_BottomCinemaLine = new Sprite(m_DeviceD3D);
+            m_UpperCinemaLine = new Microsoft.DirectX.Direct3D.Sprite(m_DeviceD3D);
+            m_BottomCinemaLine = new Microsoft.DirectX.Direct3D.Sprite(m_DeviceD3D);
 
             // Height of each letterbox bar that leaves a 16:9 picture between them. An 800x600
             // target gives (600 - 450) / 2 = 75. It is computed once here, so later resizes are
@@ -344,7 +344,7 @@ namespace Tron
                 if((1 == (1 & (int)flags)))
                 {
                     m_UpperCinemaLine.Begin(SpriteFlags.None);
-                    m_UpperCinemaLine.Draw(m_CinemaTexture, new Rectangle(0,0, 
+                    m_UpperCinemaLine.Draw(m_CinemaTexture, new System.Drawing.Rectangle(0,0, 
                                                                         m_RenderTarget.Width, 
                                                                         (int)m_CinemaBorderHeight), 
                                                                         new Vector3(), 
@@ -353,7 +353,7 @@ namespace Tron
 
                     // The same bar shifted to the bottom edge: 600 - 75 = 525 for an 800x600
                     // target.
-                    m_UpperCinemaLine.Draw(m_CinemaTexture, new Rectangle(0,0, 
+                    m_UpperCinemaLine.Draw(m_CinemaTexture, new System.Drawing.Rectangle(0,0, 
                                                                         m_RenderTarget.Width, 
                                                                         (int)m_CinemaBorderHeight), 
                                                                         new Vector3(), 

@@ -7,6 +7,13 @@ namespace Tron
 	/// </summary>
 	public class KeyFrame
 	{
+		/// <summary>
+		/// The types of a camera's keyframe, switched on in Camera.FollowPath.
+		/// </summary>
+		public const int NORMAL_TYPE = 0;
+		public const int CURVE_TYPE = 1;
+		public const int PASS_TYPE = 2;
+
 		#region " Members "
 		private int		m_Type;
 		private float	m_Time;

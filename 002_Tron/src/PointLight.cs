@@ -14,6 +14,11 @@ namespace Tron
 		private float m_Attenuation1;
 		private float m_Attenuation2;
 
+		public PointLight()
+		{
+			m_Type = LightType.Point;
+		}
+
 		public float Attenuation0
 		{
 			get{ return m_Attenuation0;}

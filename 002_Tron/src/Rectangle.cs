@@ -80,6 +80,34 @@ namespace Tron
 		}
 		#endregion
 
+		#region Constructor
+		/// <summary>
+		/// Builds the unit quad centred on the origin in the XY plane, corners in the order of
+		/// m_Indices: 0 top left, 1 bottom left, 2 bottom right, 3 top right. The size starts at 1.
+		/// </summary>
+		public Rectangle()
+		{
+			m_Size = new Vector3(1.0f, 1.0f, 1.0f);
+
+			m_Vertices = new Vertex[4];
+			m_Vertices[0].Position = new Vector3(-0.5f, 0.5f, 0.0f);
+			m_Vertices[0].TexCoords = new Vector2(0.0f, 0.0f);
+			m_Vertices[1].Position = new Vector3(-0.5f, -0.5f, 0.0f);
+			m_Vertices[1].TexCoords = new Vector2(0.0f, 1.0f);
+			m_Vertices[2].Position = new Vector3(0.5f, -0.5f, 0.0f);
+			m_Vertices[2].TexCoords = new Vector2(1.0f, 1.0f);
+			m_Vertices[3].Position = new Vector3(0.5f, 0.5f, 0.0f);
+			m_Vertices[3].TexCoords = new Vector2(1.0f, 0.0f);
+			for(int i = 0; i < 4; i++)
+				m_Vertices[i].Color = Color.White.ToArgb();
+
+			m_VB = new VertexBuffer(typeof(Vertex), 4, Engine.DeviceD3D, Usage.None, Vertex.FVF, Pool.Managed);
+			m_VB.SetData(m_Vertices, 0, LockFlags.None);
+			m_IB = new IndexBuffer(typeof(short), m_Indices.Length, Engine.DeviceD3D, Usage.None, Pool.Managed);
+			m_IB.SetData(m_Indices, 0, LockFlags.None);
+		}
+		#endregion
+
 		public virtual void Render (float time)
 		{
 			//normal

@@ -71,6 +71,8 @@ namespace Tron
 			{			
 				//Get all texture files in directory
 				string[]	listOfFiles		= Directory.GetFiles(path);
+				// Frames are kept in name order; GetFiles gives no order of its own.
+				Array.Sort(listOfFiles, StringComparer.Ordinal);
 
 				//make upper to compare more easily
 				string		tmpFile;
@@ -79,8 +81,7 @@ namespace Tron
 				//otherfile ex litle + pathfile but stays the same and we can compare these strings
 				foreach(string file in listOfFiles)
 				{
-					// Upper-cased so extensions match in any case. Frame order is whatever
-					// Directory.GetFiles returns, which is not guaranteed to be sorted.
+					// Upper-cased so extensions match in any case.
 					tmpFile = file.ToUpper();
 					//check if it is a texture file by the extension
 					if(Path.GetExtension(tmpFile).EndsWith("BMP")||	//Bitmap Image File
@@ -105,7 +106,7 @@ namespace Tron
 				m_TextureSequences.Add(name, textures);
 			}
 			else
-				throw new Exception("Path for TextureSequence does not exist!");
+				throw new System.Exception("Path for TextureSequence does not exist!");
 		}
 
 		//Loads a model into memory, The name will be used to set a key in hashtable

@@ -40,6 +40,41 @@ namespace Tron
 		}
 		#endregion
 
+		#region Constructor
+		/// <summary>
+		/// Builds the cube around the origin: six faces of two triangles each, seen from inside, in
+		/// the order Render draws them with TextureList entries 4, 5, 2, 3, 1, 0: front (+Z), back
+		/// (-Z), up (+Y), down (-Y), left (-X) and right (+X).
+		/// </summary>
+		public SkyBox()
+		{
+			SkyBoxVertex[] vertices = new SkyBoxVertex[36];
+			AddFace(vertices, 0, new Vector3(0, 0, 10), new Vector3(10, 0, 0), new Vector3(0, 10, 0));
+			AddFace(vertices, 6, new Vector3(0, 0, -10), new Vector3(-10, 0, 0), new Vector3(0, 10, 0));
+			AddFace(vertices, 12, new Vector3(0, 10, 0), new Vector3(10, 0, 0), new Vector3(0, 0, -10));
+			AddFace(vertices, 18, new Vector3(0, -10, 0), new Vector3(10, 0, 0), new Vector3(0, 0, 10));
+			AddFace(vertices, 24, new Vector3(-10, 0, 0), new Vector3(0, 0, -10), new Vector3(0, 10, 0));
+			AddFace(vertices, 30, new Vector3(10, 0, 0), new Vector3(0, 0, 10), new Vector3(0, 10, 0));
+
+			m_VB = new VertexBuffer(typeof(SkyBoxVertex), 36, Engine.DeviceD3D, Usage.None, SkyBoxVertex.FVF, Pool.Managed);
+			m_VB.SetData(vertices, 0, LockFlags.None);
+		}
+
+		//One face from its centre and the half extents to its right and up, texture 0..1 across it
+		private static void AddFace(SkyBoxVertex[] vertices, int start, Vector3 centre, Vector3 right, Vector3 up)
+		{
+			Vector3[] corners = { centre - right + up, centre - right - up, centre + right - up, centre + right + up };
+			Vector2[] texCoords = { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) };
+			int[] order = { 0, 1, 2, 0, 2, 3 };
+			for(int i = 0; i < 6; i++)
+			{
+				vertices[start + i].m_Position = corners[order[i]];
+				vertices[start + i].m_Color = -1;
+				vertices[start + i].m_TexCoords = texCoords[order[i]];
+			}
+		}
+		#endregion
+
 		#region Public Methods
 			//Renders the skybox, call on where the camera stands to apper as being infinit big
 		public void Render()

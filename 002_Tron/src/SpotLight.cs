@@ -19,6 +19,11 @@ namespace Tron
 		private float m_OuterConeAngle;
 		
 
+		public SpotLight()
+		{
+			m_Type = LightType.Spot;
+		}
+
 		public float Attenuation0
 		{
 			get{return m_Attenuation0;}

@@ -49,6 +49,28 @@ namespace Tron
     public Vector2 Position { get { return m_Position; } set { m_Position = value; } }
 
     //**********************************************************************
+    // Constructor
+
+    public Sprite2D( float width, float height )
+    {
+      m_Width = width;
+      m_Height = height;
+      // Ecken wie bei m_Indices: 0 oben links, 1 unten links, 2 unten rechts, 3 oben rechts
+      m_Vertices = new CustomVertex.TransformedColoredTextured[4];
+      m_Vertices[1].Tv = 1.0f;
+      m_Vertices[2].Tu = 1.0f;
+      m_Vertices[2].Tv = 1.0f;
+      m_Vertices[3].Tu = 1.0f;
+      for ( int i = 0; i < 4; i++ )
+      {
+        m_Vertices[i].Rhw = 1.0f;
+      }
+      m_VB = new VertexBuffer( typeof( CustomVertex.TransformedColoredTextured ), 4, Engine.DeviceD3D, Usage.None, CustomVertex.TransformedColoredTextured.Format, Pool.Managed );
+      m_IB = new IndexBuffer( typeof( short ), m_Indices.Length, Engine.DeviceD3D, Usage.None, Pool.Managed );
+      m_IB.SetData( m_Indices, 0, LockFlags.None );
+    }
+
+    //**********************************************************************
     // Methods
 
     public virtual void Render( float time )

@@ -37,7 +37,7 @@ namespace Tron
       // The counter frequency is read once and used for all later tick conversions.
       if ( QueryPerformanceFrequency( ref m_TicksPerSecond ) == false )
       {
-        throw new Exception( "Performance Counters are not supported on this system!" );
+        throw new System.Exception( "Performance Counters are not supported on this system!" );
       }
       m_Initialized = true;
     }
@@ -46,7 +46,7 @@ namespace Tron
     {
       if ( m_Initialized == false )
       {
-        throw new Exception( "Timer not initialized!" );
+        throw new System.Exception( "Timer not initialized!" );
       }
       // This sets the baseline that the first elapsed read measures from.
       QueryPerformanceCounter( ref m_LastTime );
@@ -62,7 +62,7 @@ namespace Tron
     public static void LoopEnd()
     {
       m_LoopEndTime = (float) ElapsedMilliseconds;
-      float TimeBetweenLoops = m_LoopEndTime - m_LoopStartTime;
+      float TimeBetweenLoops = m_LoopEndTime;
       // A zero or negative interval would divide by zero, so the configured maximum rate is used
       // instead.
       if ( TimeBetweenLoops <= 0 )
@@ -86,7 +86,7 @@ namespace Tron
       {
         if ( m_Initialized == false )
         {
-          throw new Exception( "Timer not initialized!" );
+          throw new System.Exception( "Timer not initialized!" );
         }
         // Every read moves the baseline to now, so each value is the time since the previous read
         // of either elapsed property, not since Start.
@@ -105,7 +105,7 @@ namespace Tron
       {
         if ( m_Initialized == false )
         {
-          throw new Exception( "Timer not initialized!" );
+          throw new System.Exception( "Timer not initialized!" );
         }
         QueryPerformanceCounter( ref m_CurrentTime );
         m_ElapsedSeconds = ( m_CurrentTime - m_LastTime ) / (double) m_TicksPerSecond;

@@ -13,10 +13,25 @@ namespace Tron
     MOUSE
   }
 
-  public enum KeyframeType
+  /// <summary>
+  /// The types of an object's keyframe: KeyFrame.Type is an int and Object.FollowPath switches on
+  /// it. Straight keys interpolate to the next key, curved keys follow the bezier through P1..P4.
+  /// </summary>
+  public class KeyFrameType
   {
-    Straight,
-    Curved
+    public const int Straight = 0;
+    public const int Curved = 1;
+    public const int TYPE_CURVE = Straight;
+    public const int TYPE_TRACK = Curved;
+    public const int NoInterpolate = Straight;
+  }
+
+  /// <summary>
+  /// The types of a camera's keyframe, cast to the int of KeyFrame.Type.
+  /// </summary>
+  public enum CameraFlightType
+  {
+    CurveScaled = KeyFrame.CURVE_TYPE
   }
 
   public enum EndSceneFlags
@@ -26,7 +41,14 @@ namespace Tron
     /// The values are separate bits, so Cinematic and ShowInfo can be combined with a bitwise OR.
     /// </summary>
     Cinematic = 0x1,
-    ShowInfo = 0x10
+    ShowInfo = 0x10,
+    /// <summary>
+    /// Other bits: the frame is presented without overlays.
+    /// </summary>
+    Present = 0x2,
+    PresentDontWait = 0x4,
+    D3DX_CLEAR_COLORBUFFER = 0x8,
+    Blank = 0x20
   }
 
   // ==========================================================================================================================================================
@@ -71,7 +93,7 @@ namespace Tron
       {
         // Drawing requires a font: this is reached only when the Font property has been set to
         // null.
-        throw new Exception( "Text konnt nicht ausgegeben werden -> Text::m_Font == null" );
+        throw new System.Exception( "Text konnt nicht ausgegeben werden -> Text::m_Font == null" );
       }
     }
   }
@@ -128,6 +150,30 @@ namespace Tron
       } 
     }
     public Texture Texture { get { return m_Texture; } set { m_Texture = value; } }
+
+    //**********************************************************************
+    // Constructor
+
+    /// <summary>
+    /// Builds one triangle centred on the origin in the XY plane and its vertex buffer.
+    /// </summary>
+    public Triangle()
+    {
+      m_Vertices = new Vertex[3];
+      m_Vertices[0].Position = new Vector3( -0.5f, -0.5f, 0.0f );
+      m_Vertices[0].TexCoords = new Vector2( 0.0f, 1.0f );
+      m_Vertices[1].Position = new Vector3( 0.0f, 0.5f, 0.0f );
+      m_Vertices[1].TexCoords = new Vector2( 0.5f, 0.0f );
+      m_Vertices[2].Position = new Vector3( 0.5f, -0.5f, 0.0f );
+      m_Vertices[2].TexCoords = new Vector2( 1.0f, 1.0f );
+      for ( int i = 0; i < 3; i++ )
+      {
+        m_Vertices[i].Color = Color.White.ToArgb();
+      }
+      m_Material = new Material();
+      m_VB = new VertexBuffer( typeof( Vertex ), 3, Engine.DeviceD3D, Usage.None, Vertex.FVF, Pool.Managed );
+      m_VB.SetData( m_Vertices, 0, LockFlags.None );
+    }
 
     //**********************************************************************
     // Methods
