@@ -188,7 +188,7 @@ namespace Microsoft.DirectX.Direct3D
 		public int MaxAnisotropy;
 	}
 
-	public class Device : IDisposable
+	public class Device
 	{
 		Control m_Window;
 		Bitmap m_BackBuffer;
@@ -224,7 +224,6 @@ namespace Microsoft.DirectX.Direct3D
 		public void SetSamplerState(int stage, SamplerStageStates state, int value) { m_States["S" + stage + state] = value; }
 		public void SetTextureStageState(int stage, TextureStageStates state, int value) { m_States["T" + stage + state] = value; }
 		public void SetTransform(TransformType state, Matrix matrix) { m_States[state] = matrix; }
-		internal object GetState(object key) { return m_States[key]; }
 
 		public void Clear(ClearFlags flags, Color color, float zdepth, int stencil)
 		{
@@ -282,11 +281,6 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			return new Surface(new Bitmap(m_BackBuffer));
 		}
-
-		public void Dispose()
-		{
-			m_BackBuffer.Dispose();
-		}
 	}
 
 	public class Surface : IDisposable
@@ -312,7 +306,7 @@ namespace Microsoft.DirectX.Direct3D
 		}
 	}
 
-	public class Texture : IDisposable
+	public class Texture
 	{
 		internal Bitmap Image;
 
@@ -329,11 +323,6 @@ namespace Microsoft.DirectX.Direct3D
 			Image = new Bitmap(width, height);
 			using (Graphics g = Graphics.FromImage(Image))
 				g.Clear(Color.Black);
-		}
-
-		public void Dispose()
-		{
-			Image.Dispose();
 		}
 	}
 
@@ -407,7 +396,7 @@ namespace Microsoft.DirectX.Direct3D
 		}
 	}
 
-	public class IndexBuffer : IDisposable
+	public class IndexBuffer
 	{
 		Array m_Data;
 
@@ -422,10 +411,6 @@ namespace Microsoft.DirectX.Direct3D
 		public void SetData(object data, int lockAtOffset, LockFlags flags)
 		{
 			Array.Copy((Array)data, 0, m_Data, lockAtOffset, ((Array)data).Length);
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 
@@ -448,7 +433,7 @@ namespace Microsoft.DirectX.Direct3D
 	/// <summary>
 	/// Draws textures into the device's back buffer.
 	/// </summary>
-	public class Sprite : IDisposable
+	public class Sprite
 	{
 		Device m_Device;
 
@@ -492,16 +477,12 @@ namespace Microsoft.DirectX.Direct3D
 		public void End()
 		{
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	/// <summary>
 	/// Draws text into the device's back buffer with a GDI+ font.
 	/// </summary>
-	public class Font : IDisposable
+	public class Font
 	{
 		Device m_Device;
 		System.Drawing.Font m_Font;
@@ -526,16 +507,12 @@ namespace Microsoft.DirectX.Direct3D
 				return (int)g.MeasureString(text, m_Font, rect.Width, stringFormat).Height;
 			}
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	/// <summary>
 	/// A mesh read from a text .X file: its vertex positions and its materials.
 	/// </summary>
-	public class Mesh : IDisposable
+	public class Mesh
 	{
 		VertexBuffer m_VertexBuffer;
 		int m_NumberVertices;
@@ -578,10 +555,6 @@ namespace Microsoft.DirectX.Direct3D
 		}
 
 		public void DrawSubset(int attributeID)
-		{
-		}
-
-		public void Dispose()
 		{
 		}
 

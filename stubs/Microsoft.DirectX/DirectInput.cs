@@ -55,7 +55,7 @@ namespace Microsoft.DirectX.DirectInput
 		public int Y;
 	}
 
-	public class Device : IDisposable
+	public class Device
 	{
 		Guid m_Type;
 		DeviceProperties m_Properties = new DeviceProperties();
@@ -126,10 +126,6 @@ namespace Microsoft.DirectX.DirectInput
 				m_MouseRead = m_Mouse;
 				return state;
 			}
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }
