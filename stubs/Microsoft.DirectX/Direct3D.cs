@@ -353,15 +353,13 @@ namespace Microsoft.DirectX.Direct3D
 	public class VertexBuffer : IDisposable
 	{
 		Array m_Data;
-		int m_Count;
 
 		public VertexBuffer(Type typeVertexType, int numVerts, Device device, Usage usage, VertexFormats vertexFormat, Pool pool)
 		{
-			m_Count = numVerts;
 			m_Data = Array.CreateInstance(typeVertexType, numVerts);
 		}
 
-		internal int Count { get { return m_Count; } }
+		internal int Count { get { return m_Data.Length; } }
 
 		public void SetData(object data, int lockAtOffset, LockFlags flags)
 		{
