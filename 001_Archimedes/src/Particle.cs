@@ -15,9 +15,6 @@ namespace Archimedes
 		public float Alpha;		
 
 		/// <summary>
-		/// Unlike ParticleAsteroid, Alpha rises by the full AlphaFactor on each call.
-		/// </summary>
-		/// <summary>
 		/// Starts the particle afresh ahead of the FogWarp camera at x 2.5: it drifts toward the
 		/// camera and darkens from a random start alpha until Render resets it at 255.
 		/// </summary>
@@ -30,6 +27,9 @@ namespace Archimedes
 			AlphaFactor = Engine.RandomFloat(2, 6);
 		}
 
+		/// <summary>
+		/// Unlike ParticleAsteroid, Alpha rises by the full AlphaFactor on each call.
+		/// </summary>
 		public void Update() 
 		{			
 			Position += Direction;
