@@ -197,7 +197,6 @@ namespace Microsoft.DirectX.Direct3D
 		LightsCollection m_Lights = new LightsCollection();
 		Hashtable m_Textures = new Hashtable();
 		Hashtable m_StreamSources = new Hashtable();
-		Hashtable m_States = new Hashtable();
 		bool m_InScene;
 		internal Texture LastDrawnTexture;
 
@@ -221,9 +220,10 @@ namespace Microsoft.DirectX.Direct3D
 		internal Texture GetTexture(int stage) { return (Texture)m_Textures[stage]; }
 		public void SetStreamSource(int streamNumber, VertexBuffer streamData, int offsetInBytes) { m_StreamSources[streamNumber] = streamData; }
 		internal VertexBuffer GetStreamSource(int streamNumber) { return (VertexBuffer)m_StreamSources[streamNumber]; }
-		public void SetSamplerState(int stage, SamplerStageStates state, int value) { m_States["S" + stage + state] = value; }
-		public void SetTextureStageState(int stage, TextureStageStates state, int value) { m_States["T" + stage + state] = value; }
-		public void SetTransform(TransformType state, Matrix matrix) { m_States[state] = matrix; }
+		// Texture filtering, blending stages and texture transforms change no pixel this device draws.
+		public void SetSamplerState(int stage, SamplerStageStates state, int value) { }
+		public void SetTextureStageState(int stage, TextureStageStates state, int value) { }
+		public void SetTransform(TransformType state, Matrix matrix) { }
 
 		public void Clear(ClearFlags flags, Color color, float zdepth, int stencil)
 		{
@@ -513,10 +513,9 @@ namespace Microsoft.DirectX.Direct3D
 	public class Mesh
 	{
 		VertexBuffer m_VertexBuffer;
-		int m_NumberVertices;
 
 		public VertexBuffer VertexBuffer { get { return m_VertexBuffer; } }
-		public int NumberVertices { get { return m_NumberVertices; } }
+		public int NumberVertices { get { return m_VertexBuffer.Count; } }
 		public VertexFormats VertexFormat { get { return VertexFormats.Position; } }
 
 		public static Mesh FromFile(string filename, MeshFlags options, Device device, out ExtendedMaterial[] materials)
@@ -525,8 +524,7 @@ namespace Microsoft.DirectX.Direct3D
 			Mesh mesh = new Mesh();
 
 			reader.Find("Mesh");
-			mesh.m_NumberVertices = reader.ReadInt();
-			Vector3[] positions = new Vector3[mesh.m_NumberVertices];
+			Vector3[] positions = new Vector3[reader.ReadInt()];
 			for (int i = 0; i < positions.Length; i++)
 				positions[i] = reader.ReadVector();
 			mesh.m_VertexBuffer = new VertexBuffer(typeof(Vector3), positions.Length, device, Usage.None, VertexFormats.Position, Pool.Managed);
