@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Archimedes;
 using Microsoft.DirectX;
@@ -21,6 +22,24 @@ namespace Tests
 			Assert.True(demo.Quit);
 			Assert.InRange(demo.Time, 260f, 261f);
 			Assert.Equal(0, demo.Music.Pos);
+		}
+
+		[Fact]
+		public void Asteroid_scene_draws_each_rock_at_its_own_particle()
+		{
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+			Asteroid.Render(200);
+
+			ParticleAsteroid[] rocks = (ParticleAsteroid[])typeof(Asteroid).GetField("m_Rocks", flags).GetValue(null);
+			Tron.Sprite[] sprites = (Tron.Sprite[])typeof(Asteroid).GetField("m_SpriteRocks", flags).GetValue(null);
+			Model asteroid = (Model)typeof(Asteroid).GetField("m_Asteroid", flags).GetValue(null);
+			for (int i = 0; i < rocks.Length; i++)
+			{
+				Vector3 drawn = asteroid.Position + rocks[i].Position - rocks[i].Direction - new Vector3(0, 0, 9.5f);
+				Assert.Equal(drawn.X, sprites[i].World.M41, 3);
+				Assert.Equal(drawn.Y, sprites[i].World.M42, 3);
+				Assert.Equal(drawn.Z, sprites[i].World.M43, 3);
+			}
 		}
 
 		[Fact]

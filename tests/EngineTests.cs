@@ -68,6 +68,11 @@ namespace Tests
 				sprite.Render(times[i]);
 				Assert.Equal(expected[i].ToArgb(), Device.LastDrawnTexture.Image.GetPixel(0, 0).ToArgb());
 			}
+
+			Tron.Sprite added = new Tron.Sprite();
+			added.TextureSequence.Add(sprite.TextureSequence[0]);
+			added.Render(0);
+			Assert.Same(sprite.TextureSequence[0], Device.LastDrawnTexture);
 		}
 
 		[Fact]
@@ -130,6 +135,9 @@ namespace Tests
 			Assert.Same(point, Engine.GetLight("TEST_POINT"));
 			Engine.RemoveLights();
 			Assert.Null(Engine.GetLight("TEST_POINT"));
+			Engine.SetupLights();
+			for (int i = 0; i < 3; i++)
+				Assert.False(Device.Lights[i].Enabled);
 		}
 
 		[Fact]

@@ -30,12 +30,12 @@ namespace Tests
 			KeyFrame key = Key(KeyFrame.NORMAL_TYPE, 2);
 			key.LookAtStart = new Vector3(0, 0, 1);
 			camera.AddKeyFrame("P", key);
-			key = Key(KeyFrame.NORMAL_TYPE, 6);
+			key = Key(KeyFrame.NORMAL_TYPE, 6.5f);
 			key.Translation = new Vector3(4, 8, 0);
 			key.LookAtEnd = new Vector3(0, 0, 9);
 			camera.AddKeyFrame("P", key);
 			key = Key(KeyFrame.CURVE_TYPE, 10);
-			key.CurveRunTime = 4;
+			key.CurveRunTime = 4.5f;
 			key.P2 = new Vector3(0, 4, 0);
 			key.P3 = new Vector3(4, 4, 0);
 			key.P4 = new Vector3(4, 0, 0);
@@ -43,13 +43,13 @@ namespace Tests
 			camera.AddKeyFrame("P", key);
 			camera.AddKeyFrame("P", Key(KeyFrame.PASS_TYPE, 20));
 
-			camera.FollowPath(3, "P");
+			camera.FollowPath(3.125f, "P");
 			AssertNear(new Vector3(1, 2, 0), camera.Position);
 			AssertNear(new Vector3(0, 0, 3), camera.LookAt);
 			AssertNear(new Vector3(0, 1, 0), camera.Up);
 			Assert.False(camera.UserControled);
 
-			camera.FollowPath(12, "P");
+			camera.FollowPath(12.25f, "P");
 			AssertNear(new Vector3(2, 3, 0), camera.Position);
 			AssertNear(new Vector3(1, 0, 0), camera.LookAt);
 
@@ -66,13 +66,13 @@ namespace Tests
 			thing.Size = new Vector3(1, 1, 1);
 			thing.CreatePath("STRAIGHT");
 			thing.AddKeyFrame("STRAIGHT", Key(KeyFrameType.TYPE_CURVE, 10));
-			KeyFrame key = Key(KeyFrameType.TYPE_CURVE, 20);
+			KeyFrame key = Key(KeyFrameType.TYPE_CURVE, 20.5f);
 			key.RotationZ = 90;
 			key.RotationY = 180;
 			key.Translation = new Vector3(10, 0, 0);
 			thing.AddKeyFrame("STRAIGHT", key);
 
-			Matrix world = thing.FollowPath(15, "STRAIGHT");
+			Matrix world = thing.FollowPath(15.25f, "STRAIGHT");
 			AssertNear(new Vector3(5, 0, 0), thing.Position);
 			Assert.Equal(Matrix.RotationY(Engine.DegToRad(90)) * Matrix.RotationZ(Engine.DegToRad(45)) * Matrix.Translation(5, 0, 0), world);
 			world = thing.FollowPath(25, "STRAIGHT");
@@ -81,12 +81,12 @@ namespace Tests
 
 			thing.CreatePath("CURVED");
 			key = Key(KeyFrameType.TYPE_TRACK, 0);
-			key.CurveRunTime = 2;
+			key.CurveRunTime = 2.5f;
 			key.P2 = new Vector3(0, 4, 0);
 			key.P3 = new Vector3(4, 4, 0);
 			key.P4 = new Vector3(4, 0, 0);
 			thing.AddKeyFrame("CURVED", key);
-			world = thing.FollowPath(1, "CURVED");
+			world = thing.FollowPath(1.25f, "CURVED");
 			AssertNear(new Vector3(2, 3, 0), thing.Position);
 			Assert.Equal(Matrix.Translation(2, 3, 0), world);
 		}

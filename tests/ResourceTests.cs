@@ -62,6 +62,10 @@ namespace Tests
 			Assert.Null(model.Textures[0]);
 			Assert.Equal(Color.Teal.ToArgb(), model.Textures[1].Image.GetPixel(0, 0).ToArgb());
 			Assert.Equal(3, model.BoundingSphere, 4);
+			System.Array.Reverse(model.Textures);
+			Engine.DeviceD3D.SetTexture(0, ResMan.GetTexture("ASTEROID02"));
+			model.Render(0, true);
+			Assert.Same(ResMan.GetTexture("ASTEROID02"), Engine.DeviceD3D.LastDrawnTexture);
 			Assert.Throws<FileNotFoundException>(() => ResMan.LoadModelFromX("TEST_NO_MODEL", Path.Combine(dir, "NONE.X")));
 		}
 

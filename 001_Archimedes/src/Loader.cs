@@ -113,6 +113,7 @@ namespace Archimedes
             m_Logo.Draw(ResMan.GetTexture("LOGO"), new System.Drawing.Rectangle(0, 0, 800, 600), new Microsoft.DirectX.Vector3(0, 0, 0), new Microsoft.DirectX.Vector3(0, 0, 0), System.Drawing.Color.White);
             m_Logo.End();
             Engine.EndScene(EndSceneFlags.None);
+            m_Logo.Dispose();
             // LoadResources must finish before FogWarp.Init runs, because Init fetches these
             // textures and models by name.
             LoadResources();

@@ -103,8 +103,9 @@ namespace Tron {
             KeyFrame thisKeyFrame;
             KeyFrame nextKeyFrame;
 
-            int nextKeyIndex = 0, nextTime = 0; // how long the current segment takes
-            int curvTime = 0;
+            int nextKeyIndex = 0;
+            float nextTime = 0; // how long the current segment takes
+            float curvTime = 0;
             int thisKeyIndex = 0;
             float perc = 0f, percLook = 0f;
 
@@ -121,9 +122,8 @@ namespace Tron {
                     // translation delta is zero. The position then holds at the last frame.
                     nextKeyIndex = (thisKeyIndex == keyFrames.Count-1)?thisKeyIndex:thisKeyIndex+1;
                     nextKeyFrame = (KeyFrame)keyFrames[nextKeyIndex];
-                    // The gap is truncated to whole units: a gap of 2.5 becomes 2. Example: Time
-                    // 2, next at 6, time 3 gives nextTime 4 and perc 0.25.
-                    nextTime = (int)(nextKeyFrame.Time - thisKeyFrame.Time);
+                    // Example: Time 2, next at 6, time 3 gives nextTime 4 and perc 0.25.
+                    nextTime = nextKeyFrame.Time - thisKeyFrame.Time;
                     if(nextTime == 0)
                         nextTime = 1;
                     perc = (time - thisKeyFrame.Time) / nextTime;
@@ -150,14 +150,14 @@ namespace Tron {
                     {
                         return this;
                     }
-                    nextTime = (int)(thisKeyFrame.Time + thisKeyFrame.CurveRunTime - thisKeyFrame.Time);
+                    nextTime = thisKeyFrame.Time + thisKeyFrame.CurveRunTime - thisKeyFrame.Time;
                     if(nextTime == 0)
                         nextTime = 1;
                     // perc runs from 0 to 1 over CurveRunTime, so the curve starts at P1 and ends
                     // at P4.
                     perc = (time - thisKeyFrame.Time)/nextTime;
 
-                    curvTime = (int)thisKeyFrame.CurveRunTime;
+                    curvTime = thisKeyFrame.CurveRunTime;
                     if(curvTime == 0)
                         curvTime = 1;
                     percLook = (time - thisKeyFrame.Time)/curvTime;

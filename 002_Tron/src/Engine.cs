@@ -31,6 +31,8 @@ namespace Tron
         /// per second.
         /// </summary>
         private static int m_MaxFPS = 25;
+        // Device slots the last SetupLights filled, so the next call can turn off those it no longer fills.
+        private static int m_LightSlots = 0;
         #endregion
 
         #region " Properties "
@@ -243,6 +245,9 @@ namespace Tron
 						break;
 				}
             }
+            for(int i = index + 1; i < m_LightSlots; i++)
+                DeviceD3D.Lights[i].Enabled = false;
+            m_LightSlots = index + 1;
         }
         #endregion
         
@@ -314,8 +319,8 @@ namespace Tron
 
         public static void SetFilterAnisotropic(int stage)
         {
-            DeviceD3D.SetSamplerState(stage, SamplerStageStates.MagFilter, (int)TextureFilter.Linear);
-            DeviceD3D.SetSamplerState(stage, SamplerStageStates.MinFilter, (int)TextureFilter.Linear);
+            DeviceD3D.SetSamplerState(stage, SamplerStageStates.MagFilter, (int)TextureFilter.Anisotropic);
+            DeviceD3D.SetSamplerState(stage, SamplerStageStates.MinFilter, (int)TextureFilter.Anisotropic);
             DeviceD3D.SetSamplerState(stage, SamplerStageStates.MipFilter, (int)TextureFilter.Linear);
 	        // Uses the highest anisotropy level the device reports.
 	        DeviceD3D.SetSamplerState(stage, SamplerStageStates.MaxAnisotropy, DeviceD3D.DeviceCaps.MaxAnisotropy);

@@ -43,15 +43,15 @@ namespace Tron
 		public void Render (float time, bool withMeshMatTex)
 		{
 			Engine.DeviceD3D.Transform.World = m_World;
+			Texture boundTexture = (Texture)Engine.DeviceD3D.GetTexture( 0 );
 			// Materials must be set; a model loaded from a file with no materials keeps it null.
 			for( int i=0; i < m_Materials.Length; i++ )
 			{
 				//mostly used for normalmapping since there is no mat or tex for the normal map in xfile
 				if(withMeshMatTex)
 				{
-					// A null entry leaves the previously bound texture in stage 0.
-					if( m_Textures[i] != null )
-						Engine.DeviceD3D.SetTexture( 0, m_Textures[i] );
+					// A null entry draws with the texture bound before Render, not an earlier subset's.
+					Engine.DeviceD3D.SetTexture( 0, m_Textures[i] != null ? m_Textures[i] : boundTexture );
 					Engine.DeviceD3D.Material = m_Materials[i];
 				}
 				m_Mesh.DrawSubset( i );

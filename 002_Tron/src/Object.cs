@@ -112,7 +112,7 @@ namespace Tron
 			int tmpInt = 0;
 			int pos1 = 0;
 			int pos2 = 0;
-			int duration = 0;
+			float duration = 0;
 
 			float factor = 0;
 
@@ -141,9 +141,9 @@ namespace Tron
 					pos2 = (pos1 == tmpPath.Count - 1) ? pos1 : pos1 + 1;
 					keyFrame1 = (KeyFrame)(tmpPath[pos1]);
 					keyFrame2 = (KeyFrame)(tmpPath[pos2]);
-					// The gap is truncated to whole units; zero becomes 1 to avoid dividing by
-					// zero. Keyframes at 10 and 20 with time 15 give factor 0.5.
-					duration = (int)(keyFrame2.Time - keyFrame1.Time);
+					// A zero gap becomes 1 to avoid dividing by zero. Keyframes at 10 and 20 with
+					// time 15 give factor 0.5.
+					duration = keyFrame2.Time - keyFrame1.Time;
 					if (duration == 0)
 						duration = 1;
 
@@ -185,8 +185,8 @@ namespace Tron
 					return m_World;
 
 				case KeyFrameType.TYPE_TRACK:
-					// Time cancels out, so this is CurveRunTime truncated to an int.
-					duration = (int)(keyFrame.Time + keyFrame.CurveRunTime - keyFrame.Time);
+					// Time cancels out, so this is CurveRunTime.
+					duration = keyFrame.Time + keyFrame.CurveRunTime - keyFrame.Time;
 					if (duration == 0)
 						duration = 1;
 

@@ -37,8 +37,9 @@ namespace Tron
 		{
 			Texture texture = null;
 			// Goes through a GDI+ Bitmap, so only formats it reads load here.
-			texture = new Texture( Engine.DeviceD3D, new Bitmap ( file ),
-				Usage.None, Pool.Managed );
+			using ( Bitmap bitmap = new Bitmap ( file ) )
+				texture = new Texture( Engine.DeviceD3D, bitmap,
+					Usage.None, Pool.Managed );
 			m_Textures.Add (name, texture);
 		}
 

@@ -37,8 +37,8 @@ namespace Tron
 			set
 			{
 				m_TextureSequence = value;
-				// The frame count is read once here; frames added to the list later are not
-				// counted, and null cannot be assigned.
+				// null cannot be assigned; Render counts the frames again, so frames added to the
+				// list later are played too.
 				m_NumFrames = m_TextureSequence.Count;
 			}
 		}
@@ -81,6 +81,7 @@ namespace Tron
 			//if we have any texture in the sequence of this sprite
 			if(m_TextureSequence.Count > 0)
 			{
+				m_NumFrames = m_TextureSequence.Count;
 				//if we have to loop more
                 if (m_NumOfLoopsCounter < m_NumOfLoops || m_NumOfLoops < 0)
                 {

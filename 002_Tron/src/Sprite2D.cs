@@ -159,7 +159,6 @@ namespace Tron
 
         Engine.DeviceD3D.SetStreamSource( 0, m_VB, 0 );
         Engine.DeviceD3D.DrawIndexedPrimitives( PrimitiveType.TriangleList, 0, 0, 4, 0, 2 );
-        return;
       }
       else
       {

@@ -75,6 +75,8 @@ namespace Tron
       // A null font is ignored and the current font stays in use.
       if ( font != null )
       {
+        if ( m_Font != null )
+          m_Font.Dispose();
         m_Font = new Font( Engine.DeviceD3D, font );
       }
     }

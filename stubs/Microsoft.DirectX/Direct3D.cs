@@ -32,7 +32,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum PrimitiveType { TriangleList = 4 }
 	public enum Blend { One = 2, SourceColor = 3, InverseSourceColor = 4, BlendFactor = 14 }
 	public enum SamplerStageStates { MagFilter = 5, MinFilter = 6, MipFilter = 7, MaxAnisotropy = 10 }
-	public enum TextureFilter { None = 0, Point = 1, Linear = 2 }
+	public enum TextureFilter { None = 0, Point = 1, Linear = 2, Anisotropic = 3 }
 	public enum TextureStageStates { ColorOperation = 1, ColorArgument1 = 2, ColorArgument2 = 3, TextureCoordinateIndex = 11, TextureTransform = 24 }
 	public enum TextureTransform { Disable = 0, Count2 = 2 }
 	public enum TextureOperation { Modulate = 4, Modulate2X = 5, Modulate4X = 6 }
@@ -217,7 +217,7 @@ namespace Microsoft.DirectX.Direct3D
 		internal Bitmap BackBuffer { get { return m_BackBuffer; } }
 
 		public void SetTexture(int stage, Texture texture) { m_Textures[stage] = texture; }
-		internal Texture GetTexture(int stage) { return (Texture)m_Textures[stage]; }
+		public Texture GetTexture(int stage) { return (Texture)m_Textures[stage]; }
 		public void SetStreamSource(int streamNumber, VertexBuffer streamData, int offsetInBytes) { m_StreamSources[streamNumber] = streamData; }
 		internal VertexBuffer GetStreamSource(int streamNumber) { return (VertexBuffer)m_StreamSources[streamNumber]; }
 		// Texture filtering, blending stages and texture transforms change no pixel this device draws.
@@ -431,7 +431,7 @@ namespace Microsoft.DirectX.Direct3D
 	/// <summary>
 	/// Draws textures into the device's back buffer.
 	/// </summary>
-	public class Sprite
+	public class Sprite : IDisposable
 	{
 		Device m_Device;
 
@@ -475,12 +475,19 @@ namespace Microsoft.DirectX.Direct3D
 		public void End()
 		{
 		}
+
+		/// <summary>
+		/// Holds no device resource of its own: it draws straight into the back buffer.
+		/// </summary>
+		public void Dispose()
+		{
+		}
 	}
 
 	/// <summary>
 	/// Draws text into the device's back buffer with a GDI+ font.
 	/// </summary>
-	public class Font
+	public class Font : IDisposable
 	{
 		Device m_Device;
 		System.Drawing.Font m_Font;
@@ -505,6 +512,13 @@ namespace Microsoft.DirectX.Direct3D
 				return (int)g.MeasureString(text, m_Font, rect.Width, stringFormat).Height;
 			}
 		}
+
+		/// <summary>
+		/// The GDI+ font stays its caller's, as Direct3DX keeps only its description.
+		/// </summary>
+		public void Dispose()
+		{
+		}
 	}
 
 	/// <summary>
@@ -512,6 +526,7 @@ namespace Microsoft.DirectX.Direct3D
 	/// </summary>
 	public class Mesh
 	{
+		Device m_Device;
 		VertexBuffer m_VertexBuffer;
 
 		public VertexBuffer VertexBuffer { get { return m_VertexBuffer; } }
@@ -522,6 +537,7 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			XReader reader = new XReader(File.ReadAllText(filename));
 			Mesh mesh = new Mesh();
+			mesh.m_Device = device;
 
 			reader.Find("Mesh");
 			Vector3[] positions = new Vector3[reader.ReadInt()];
@@ -552,6 +568,7 @@ namespace Microsoft.DirectX.Direct3D
 
 		public void DrawSubset(int attributeID)
 		{
+			m_Device.LastDrawnTexture = m_Device.GetTexture(0);
 		}
 
 		/// <summary>
