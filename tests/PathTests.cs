@@ -65,8 +65,8 @@ namespace Tests
 			Object thing = new Object();
 			thing.Size = new Vector3(1, 1, 1);
 			thing.CreatePath("STRAIGHT");
-			thing.AddKeyFrame("STRAIGHT", Key(KeyFrameType.TYPE_CURVE, 10));
-			KeyFrame key = Key(KeyFrameType.TYPE_CURVE, 20.5f);
+			thing.AddKeyFrame("STRAIGHT", Key(KeyFrameType.Straight, 10));
+			KeyFrame key = Key(KeyFrameType.Straight, 20.5f);
 			key.RotationZ = 90;
 			key.RotationY = 180;
 			key.Translation = new Vector3(10, 0, 0);
@@ -80,7 +80,7 @@ namespace Tests
 			Assert.Equal(Matrix.RotationY(Engine.DegToRad(180)) * Matrix.RotationZ(Engine.DegToRad(90)) * Matrix.Translation(10, 0, 0), world);
 
 			thing.CreatePath("CURVED");
-			key = Key(KeyFrameType.TYPE_TRACK, 0);
+			key = Key(KeyFrameType.Curved, 0);
 			key.CurveRunTime = 2.5f;
 			key.P2 = new Vector3(0, 4, 0);
 			key.P3 = new Vector3(4, 4, 0);

@@ -312,42 +312,42 @@ namespace Archimedes
             // all entries could share the last values set.
             KeyFrame F = new KeyFrame();
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 92.5f;
             F.RotationZ = -50f;
             F.RotationY = 180f;
             F.Translation = new Vector3(2.70f, 0.2f, -1.5f);
             m_Winger.AddKeyFrame("PATH01", F.Clone());
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 107f;
             F.RotationZ = 0f;
             F.RotationY = 180f;
             F.Translation = new Vector3(2.5f, -0.05f, 5.50f);
             m_Winger.AddKeyFrame("PATH01", F.Clone());
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 109f;
             F.RotationZ = 50f;
             F.RotationY = 180f;
             F.Translation = new Vector3(2.50f, -0.020f, 7);
             m_Winger.AddKeyFrame("PATH01", F.Clone());
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 110f;
             F.RotationZ = 0f;
             F.RotationY = 180f;
             F.Translation = new Vector3(2.50f, -0.020f, 7);
             m_Winger.AddKeyFrame("PATH01", F.Clone());
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 117.5f;
             F.RotationZ = -50f;
             F.RotationY = 180f;
             F.Translation = new Vector3(2.40f, 0, 2.15f);
             m_Winger.AddKeyFrame("PATH01", F.Clone());
 
-            F.Type = KeyFrameType.NoInterpolate;
+            F.Type = KeyFrameType.Straight;
             F.Time = 121.9f;
             // A roll of -340 after -50 gives a long barrel roll during the last 4.4 seconds of the
             // path.

@@ -346,7 +346,7 @@ namespace Archimedes
 
             //path01
             m_Camera.CreatePath("PATH01");
-            k.Type = 1;
+            k.Type = KeyFrame.CURVE_TYPE;
             k.Time = 122.0f;
             k.CurveRunTime = 6.0f; //time in which path is passed
             k.LookAtStart = new Vector3(26, 0, 9);
@@ -358,7 +358,7 @@ namespace Archimedes
             // The same KeyFrame instance is reused for the next key, so a clone is stored instead
             // of the shared instance.
             m_Camera.AddKeyFrame("PATH01", k.Clone());
-            k.Type = 1;
+            k.Type = KeyFrame.CURVE_TYPE;
             // Each keyframe starts where the previous one ends, so PATH01 runs 122–128, then
             // 128–158, then 158–191.
             k.Time = k.Time + k.CurveRunTime;
@@ -372,7 +372,7 @@ namespace Archimedes
             k.P3 = new Vector3(50, 5.5f, -3);
             k.P4 = new Vector3(-3, 8.5f, -15);
             m_Camera.AddKeyFrame("PATH01", k.Clone());
-            k.Type = 1;
+            k.Type = KeyFrame.CURVE_TYPE;
             k.Time = k.Time + k.CurveRunTime;
             k.CurveRunTime = 33.0f;
             k.LookAtStart = new Vector3(-40, 0, 1);

@@ -698,7 +698,7 @@ namespace Archimedes
 			m_Camera.CreatePath("PATH01");
 
 			KeyFrame f = new KeyFrame();
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = (float)0;
 			f.CurveRunTime = 23f;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(80, 20, 0);
@@ -710,7 +710,7 @@ namespace Archimedes
 			// Clone is needed because f is reused and changed for the next keyframe.
 			m_Camera.AddKeyFrame("PATH01", f.Clone());
 
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = f.Time + f.CurveRunTime;
 			f.CurveRunTime = 19;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(30, 0, 0);
@@ -721,7 +721,7 @@ namespace Archimedes
 			f.P4 = new Microsoft.DirectX.Vector3(3.5f, 14, -40);
 			m_Camera.AddKeyFrame("PATH01", f.Clone());
 
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = f.Time + f.CurveRunTime;
 			f.CurveRunTime = 7;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(0, 0, 0);
@@ -734,7 +734,7 @@ namespace Archimedes
 			f.P4 = new Microsoft.DirectX.Vector3(4f, 11, -25);
 			m_Camera.AddKeyFrame("PATH01", f.Clone());
 
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = f.Time + f.CurveRunTime;
 			f.CurveRunTime = 17.5f;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(-1, 0, 0);
@@ -745,7 +745,7 @@ namespace Archimedes
 			f.P4 = new Microsoft.DirectX.Vector3(3.4f, 4, 0);
 			m_Camera.AddKeyFrame("PATH01", f.Clone());
 
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = f.Time + f.CurveRunTime;
 			f.CurveRunTime = 16.7f;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(-1.2f, 0, 0);
@@ -757,7 +757,7 @@ namespace Archimedes
 			f.P4 = new Microsoft.DirectX.Vector3(4f, 1.5f, -1f);
 			m_Camera.AddKeyFrame("PATH01", f.Clone());
 
-			f.Type = (int)CameraFlightType.CurveScaled;
+			f.Type = KeyFrame.CURVE_TYPE;
 			f.Time = f.Time + f.CurveRunTime;
 			f.CurveRunTime = 1.05f;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(0, 0, 0);

@@ -536,9 +536,8 @@ namespace Archimedes
 			//		
 			m_Camera.CreatePath("PATH01");
 
-			// Type 1 is a curve segment from P1 to P4 starting at 190 and lasting 47, ending at
-			// 237.
-			kc.Type      = 1;
+			// A curve segment from P1 to P4 starting at 190 and lasting 47, ending at 237.
+			kc.Type      = KeyFrame.CURVE_TYPE;
 			kc.Time      = 190;
 			kc.CurveRunTime = 47;
 			kc.LookAtStart  = new DX.Vector3( 0,0,100 );
@@ -550,14 +549,14 @@ namespace Archimedes
 			
 			m_Camera.AddKeyFrame( "PATH01", kc.Clone() );
 
-			kc.Type      = 0;
+			kc.Type      = KeyFrame.NORMAL_TYPE;
 			// The next key starts where the curve ends: 190 + 47 = 237.
 			kc.Time      = kc.Time + kc.CurveRunTime;
 			kc.LookAtStart  = new DX.Vector3( 0,0,90 );						
 			kc.Translation       = new DX.Vector3(-12,11.0f,110);
 			m_Camera.AddKeyFrame( "PATH01", kc.Clone() );
 
-			kc.Type      = 0;
+			kc.Type      = KeyFrame.NORMAL_TYPE;
 			// Holds for one second, ending at 238 when the explosion begins.
 			kc.Time      = kc.Time + 1;
 			kc.LookAtEnd    = new DX.Vector3( 0,0,90 );
@@ -571,14 +570,14 @@ namespace Archimedes
 
 			m_Asteroid.CreatePath("PATH01");
 
-			kc.Type	      = 0;
+			kc.Type	      = KeyFrameType.Straight;
 			kc.Time       = 190;
 			kc.RotationZ  =  0;
 			kc.RotationY  =  0;
 			kc.Translation   = new DX.Vector3(0,0,8.73f);
 			m_Asteroid.AddKeyFrame( "PATH01", kc.Clone() );
 
-			kc.Type       = 0;
+			kc.Type       = KeyFrameType.Straight;
 			// The asteroid moves from z 8.73 to 97.5 over 49, from 190 to 239, near the planet at
 			// z = 100.
 			kc.Time       = kc.Time + 49;

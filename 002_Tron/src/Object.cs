@@ -135,7 +135,7 @@ namespace Tron
 
 			switch (keyFrame.Type)
 			{
-				case KeyFrameType.TYPE_CURVE:
+				case KeyFrameType.Straight:
 					// On the final keyframe both ends are the same, so all deltas are zero and the
 					// object holds that pose.
 					pos2 = (pos1 == tmpPath.Count - 1) ? pos1 : pos1 + 1;
@@ -184,7 +184,7 @@ namespace Tron
 					m_World = Matrix.Scaling (this.Size) * rotationY * rotationZ * translation;
 					return m_World;
 
-				case KeyFrameType.TYPE_TRACK:
+				case KeyFrameType.Curved:
 					// Time cancels out, so this is CurveRunTime.
 					duration = keyFrame.Time + keyFrame.CurveRunTime - keyFrame.Time;
 					if (duration == 0)

@@ -21,17 +21,6 @@ namespace Tron
   {
     public const int Straight = 0;
     public const int Curved = 1;
-    public const int TYPE_CURVE = Straight;
-    public const int TYPE_TRACK = Curved;
-    public const int NoInterpolate = Straight;
-  }
-
-  /// <summary>
-  /// The types of a camera's keyframe, cast to the int of KeyFrame.Type.
-  /// </summary>
-  public enum CameraFlightType
-  {
-    CurveScaled = KeyFrame.CURVE_TYPE
   }
 
   public enum EndSceneFlags
