@@ -22,7 +22,7 @@ namespace Archimedes
 			Tron.Engine.SetupCamera( Tron.Engine.ActiveCamera );
 			Tron.Engine.EnableAlphablending( Microsoft.DirectX.Direct3D.Blend.SourceColor, Microsoft.DirectX.Direct3D.Blend.InverseSourceColor );
 			Tron.Engine.DisableAlphaBlending();
-			Tron.Engine.EndScene( Tron.EndSceneFlags.Blank );
+			Tron.Engine.EndScene( Tron.EndSceneFlags.None );
 		}
 		
 		

@@ -330,7 +330,7 @@ namespace Archimedes
             }
 
             Engine.DisableAlphaBlending();
-            Engine.EndScene(EndSceneFlags.PresentDontWait);
+            Engine.EndScene(EndSceneFlags.None);
             #endregion
         }
 

@@ -469,7 +469,7 @@ namespace Archimedes
 
 			Engine.DisableAlphaBlending();
 
-			Engine.EndScene(EndSceneFlags.Present);
+			Engine.EndScene(EndSceneFlags.None);
 		}
 
 		/// <summary>

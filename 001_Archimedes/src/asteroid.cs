@@ -446,7 +446,7 @@ namespace Archimedes
 				Engine.DisableAlphaBlending();		
 			}					
 
-			Engine.EndScene( EndSceneFlags.D3DX_CLEAR_COLORBUFFER );			
+			Engine.EndScene( EndSceneFlags.None );			
 		}
 
 		/// <summary>

@@ -337,8 +337,8 @@ namespace Tron
         }
 
         /// <summary>
-        /// Bit 1 of flags draws the letterbox bars and bit 16 the debug text; other bits are
-        /// ignored. The overlay reads ActiveCamera, which must then be set.
+        /// Cinematic draws the letterbox bars and ShowInfo the debug text. The overlay reads
+        /// ActiveCamera, which must then be set.
         /// </summary>
         public static void EndScene(EndSceneFlags flags)
         {
@@ -346,7 +346,7 @@ namespace Tron
             
             if(flags != EndSceneFlags.None)
             {
-                if((1 == (1 & (int)flags)))
+                if((flags & EndSceneFlags.Cinematic) == EndSceneFlags.Cinematic)
                 {
                     m_UpperCinemaLine.Begin(SpriteFlags.None);
                     m_UpperCinemaLine.Draw(m_CinemaTexture, new System.Drawing.Rectangle(0,0, 
@@ -370,7 +370,7 @@ namespace Tron
                     m_UpperCinemaLine.End();
                 }
 	
-                if(16 == (16 & (int)flags))
+                if((flags & EndSceneFlags.ShowInfo) == EndSceneFlags.ShowInfo)
                 {
                     Text.DrawText("FPS: "+Timer.FPS, 1, 1, Color.White);
                     Text.DrawText("FRAMETIME: "+Timer.FrameTime, 1, 15, Color.White);

@@ -30,14 +30,7 @@ namespace Tron
     /// The values are separate bits, so Cinematic and ShowInfo can be combined with a bitwise OR.
     /// </summary>
     Cinematic = 0x1,
-    ShowInfo = 0x10,
-    /// <summary>
-    /// Other bits: the frame is presented without overlays.
-    /// </summary>
-    Present = 0x2,
-    PresentDontWait = 0x4,
-    D3DX_CLEAR_COLORBUFFER = 0x8,
-    Blank = 0x20
+    ShowInfo = 0x10
   }
 
   // ==========================================================================================================================================================
