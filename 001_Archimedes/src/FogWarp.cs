@@ -255,7 +255,7 @@ namespace Archimedes
                 // Subtracting time*0.05 turns the whole spiral slowly; the per-sprite angle step
                 // keeps the sprites spaced along the arm.
                 fDown = (float)(fAngle + time * -0.05);
-                m_Dust[i].Alpha = (float)alpha;
+                m_Dust[i].Alpha = alpha;
                 m_Dust[i].Red = 0;
                 m_Dust[i].Green = 0;
                 m_Dust[i].Blue = 255;
@@ -279,7 +279,7 @@ namespace Archimedes
                 fAngle = fAngle + 0.166f;
                 fRadius = 1.1f * (float)Math.Exp(0.075f * fAngle);
                 fDown = (float)(fAngle + time * -0.05);
-                m_Dust[i].Alpha = (float)alpha;
+                m_Dust[i].Alpha = alpha;
                 m_Dust[i].Red = 255;
                 m_Dust[i].Green = 255;
                 m_Dust[i].Blue = 255;

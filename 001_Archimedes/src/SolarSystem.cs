@@ -137,7 +137,7 @@ namespace Archimedes
         public static void Render(float time)
         {
             //local variables
-            float aux1 = 0, aux2 = 0;
+            float radius = 0;
             Material mtrl = new Material();
 
             #region draw all objects
@@ -300,31 +300,27 @@ namespace Archimedes
             }
 
             //draw ring 01
-            aux1 = 0.0f;
             for (int i = 0; i < 250; i++)
             {
-                aux1 += 0.015f;
-                aux2 = 9;
+                radius = 9;
                 // The index i is used directly as an angle in radians, which scatters the 250
                 // sprites around the circle. Radius 9 centres the ring on the first sun. The
                 // negative time factor makes it orbit opposite to ring 02.
-                m_Ring01[i].Position = new Vector3((float)System.Math.Cos(i + time * -0.2) * aux2 - 40.0f,
+                m_Ring01[i].Position = new Vector3((float)System.Math.Cos(i + time * -0.2) * radius - 40.0f,
                                                     m_Ring01[i].Position.Y,
-                                                    (float)System.Math.Sin(i + time * -0.2) * aux2 + 1.0f);
+                                                    (float)System.Math.Sin(i + time * -0.2) * radius + 1.0f);
                 m_Ring01[i].World = Matrix.RotationZ(Engine.DegToRad(time * -4.0f)) * m_Ring01[i].LookAt(Engine.ActiveCamera.Position) * Matrix.Scaling(m_Ring01[i].Size) * Matrix.Translation(m_Ring01[i].Position);
                 m_Ring01[i].Render(time);
             }
 
             //draw ring 02
-            aux1 = 0.0f;
             for (int i = 0; i < 250; i++)
             {
-                aux1 += 0.015f;
-                aux2 = 4;
+                radius = 4;
                 // Radius 4 around (26,*,4) centres this ring on the second sun.
-                m_Ring02[i].Position = new Vector3((float)System.Math.Cos(i + time * 0.2) * aux2 + 26.0f,
+                m_Ring02[i].Position = new Vector3((float)System.Math.Cos(i + time * 0.2) * radius + 26.0f,
                                                     m_Ring02[i].Position.Y,
-                                                    (float)System.Math.Sin(i + time * 0.2) * aux2 + 4.0f);
+                                                    (float)System.Math.Sin(i + time * 0.2) * radius + 4.0f);
                 m_Ring02[i].World = Matrix.RotationZ(Engine.DegToRad(time * -4.0f)) * m_Ring02[i].LookAt(Engine.ActiveCamera.Position) * Matrix.Scaling(m_Ring02[i].Size) * Matrix.Translation(m_Ring02[i].Position);
                 m_Ring02[i].Render(time);
             }

@@ -544,7 +544,7 @@ namespace Archimedes
 			}
 
 
-			if (time >= (float)24.1 && time < 27.1)
+			if (time >= 24.1f && time < 27.1)
 			{
 				m_BlendZeile12.FadeOut = true;
 				m_BlendZeile12.FadeStayStill = 3f;
@@ -553,7 +553,7 @@ namespace Archimedes
 				m_BlendZeile12.Fade(time);
 			}
 
-			if (time >= (float)24.2 && time < 27.3)
+			if (time >= 24.2f && time < 27.3)
 			{
 				m_BlendZeile13.FadeOut = true;
 				m_BlendZeile13.FadeStayStill = 3f;
@@ -562,7 +562,7 @@ namespace Archimedes
 				m_BlendZeile13.Fade(time);
 			}
 
-			if (time >= (float)24.3 && time < 27.4)
+			if (time >= 24.3f && time < 27.4)
 			{
 				m_BlendZeile14.FadeOut = true;
 				m_BlendZeile14.FadeStayStill = 3f;
@@ -574,7 +574,7 @@ namespace Archimedes
 
 			// Line blocks start at 24, 27.4, 34.2 and 39.4 s, and each block replaces the previous
 			// one.
-			if (time >= (float)27.4f && time < (float)30.4f)
+			if (time >= 27.4f && time < 30.4f)
 			{
 				m_BlendZeile21.FadeOut = true;
 				m_BlendZeile21.FadeStayStill = 3f;
@@ -583,7 +583,7 @@ namespace Archimedes
 				m_BlendZeile21.Fade(time);
 			}
 
-			if (time >= (float)27.5 && time < 30.5)
+			if (time >= 27.5f && time < 30.5)
 			{
 				m_BlendZeile22.FadeOut = true;
 				m_BlendZeile22.FadeStayStill = 3f;
@@ -592,7 +592,7 @@ namespace Archimedes
 				m_BlendZeile22.Fade(time);
 			}
 
-			if (time >= (float)27.6 && time < 30.6)
+			if (time >= 27.6f && time < 30.6)
 			{
 				m_BlendZeile23.FadeOut = true;
 				m_BlendZeile23.FadeStayStill = 3f;
@@ -601,7 +601,7 @@ namespace Archimedes
 				m_BlendZeile23.Fade(time);
 			}
 
-			if (time >= (float)27.7 && time < 30.7)
+			if (time >= 27.7f && time < 30.7)
 			{
 				m_BlendZeile24.FadeOut = true;
 				m_BlendZeile24.FadeStayStill = 3f;
@@ -610,7 +610,7 @@ namespace Archimedes
 				m_BlendZeile24.Fade(time);
 			}
 
-			if (time >= (float)34.2 && time < (float)37.2)
+			if (time >= 34.2f && time < 37.2f)
 			{
 				m_BlendZeile31.FadeOut = true;
 				m_BlendZeile31.FadeStayStill = 3f;
@@ -619,7 +619,7 @@ namespace Archimedes
 				m_BlendZeile31.Fade(time);
 			}
 
-			if (time >= (float)34.3 && time < 37.3)
+			if (time >= 34.3f && time < 37.3)
 			{
 				m_BlendZeile32.FadeOut = true;
 				m_BlendZeile32.FadeStayStill = 3f;
@@ -628,7 +628,7 @@ namespace Archimedes
 				m_BlendZeile32.Fade(time);
 			}
 
-			if (time >= (float)34.4 && time < 37.4)
+			if (time >= 34.4f && time < 37.4)
 			{
 				m_BlendZeile33.FadeOut = true;
 				m_BlendZeile33.FadeStayStill = 3f;
@@ -637,7 +637,7 @@ namespace Archimedes
 				m_BlendZeile33.Fade(time);
 			}
 
-			if (time >= (float)34.5 && time < 37.5)
+			if (time >= 34.5f && time < 37.5)
 			{
 				m_BlendZeile34.FadeOut = true;
 				m_BlendZeile34.FadeStayStill = 3f;
@@ -646,7 +646,7 @@ namespace Archimedes
 				m_BlendZeile34.Fade(time);
 			}
 
-			if (time >= (float)39.4 && time < (float)42.4)
+			if (time >= 39.4f && time < 42.4f)
 			{
 				m_BlendZeile41.FadeOut = true;
 				m_BlendZeile41.FadeStayStill = 3f;
@@ -655,7 +655,7 @@ namespace Archimedes
 				m_BlendZeile41.Fade(time);
 			}
 
-			if (time >= (float)39.5 && time < 42.5)
+			if (time >= 39.5f && time < 42.5)
 			{
 				m_BlendZeile42.FadeOut = true;
 				m_BlendZeile42.FadeStayStill = 3f;
@@ -664,7 +664,7 @@ namespace Archimedes
 				m_BlendZeile42.Fade(time);
 			}
 
-			if (time >= (float)39.6 && time < 42.6)
+			if (time >= 39.6f && time < 42.6)
 			{
 				m_BlendZeile43.FadeOut = true;
 				m_BlendZeile43.FadeStayStill = 3f;
@@ -673,7 +673,7 @@ namespace Archimedes
 				m_BlendZeile43.Fade(time);
 			}
 
-			if (time >= (float)39.7 && time < 42.7)
+			if (time >= 39.7f && time < 42.7)
 			{
 				m_BlendZeile44.FadeOut = true;
 				m_BlendZeile44.FadeStayStill = 3f;
@@ -699,7 +699,7 @@ namespace Archimedes
 
 			KeyFrame f = new KeyFrame();
 			f.Type = KeyFrame.CURVE_TYPE;
-			f.Time = (float)0;
+			f.Time = 0;
 			f.CurveRunTime = 23f;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(80, 20, 0);
 			f.LookAtEnd = new Microsoft.DirectX.Vector3(30, 0, 0);

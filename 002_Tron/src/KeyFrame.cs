@@ -106,13 +106,9 @@ namespace Tron
 		#region " Methods "
 		public KeyFrame Clone()
 		{
-			KeyFrame clone;
-			
 			// Every field is an int, a float or a Vector3 struct, so the shallow copy shares
 			// nothing with the original.
-			clone = (KeyFrame) MemberwiseClone();
-            
-			return clone;
+			return (KeyFrame) MemberwiseClone();
 		}
 		#endregion
 	}

@@ -111,13 +111,13 @@ namespace Tron
 		public virtual void Render (float time)
 		{
 			//normal
-			int alpha = (int)((this.Alpha));
+			int alpha = (int)this.Alpha;
 			// Alpha is subtracted from each channel, so raising it darkens toward black; Red 255
 			// with Alpha 100 gives 155. Results are clamped to 0..255, the range Color.FromArgb
 			// accepts.
-			int red = (int)(this.Red-alpha);
-			int green = (int)(this.Green-alpha);
-			int blue = (int)(this.Blue-alpha);
+			int red = this.Red-alpha;
+			int green = this.Green-alpha;
+			int blue = this.Blue-alpha;
 			if(red >= 255)
 				red = 255;
 			if(red <= 0)

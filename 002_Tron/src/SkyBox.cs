@@ -69,7 +69,7 @@ namespace Tron
 			for(int i = 0; i < 6; i++)
 			{
 				vertices[start + i].m_Position = corners[order[i]];
-				vertices[start + i].m_Color = -1;
+				vertices[start + i].m_Color = System.Drawing.Color.White.ToArgb();
 				vertices[start + i].m_TexCoords = texCoords[order[i]];
 			}
 		}

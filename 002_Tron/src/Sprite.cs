@@ -131,12 +131,12 @@ namespace Tron
 			//to optimize performance.
 
 			//normal
-			int alpha = (int)((this.Alpha));
+			int alpha = (int)this.Alpha;
 			// Same tint as Rectangle.Render: Alpha is subtracted from each channel and the result
 			// clamped to 0..255.
-			int red = (int)(this.Red-alpha);
-			int green = (int)(this.Green-alpha);
-			int blue = (int)(this.Blue-alpha);
+			int red = this.Red-alpha;
+			int green = this.Green-alpha;
+			int blue = this.Blue-alpha;
 			if(red >= 255)
 				red = 255;
 			if(red <= 0)

@@ -133,9 +133,8 @@ namespace Tron
           m_FadeActive = true;
         }
 
-        float LocalFadeDuration = m_FadeDuration;
         float LocalActualTime = time - ( m_FadeTimeEnd - m_FadeDuration );
-        float LocalPercentual = LocalActualTime / LocalFadeDuration;
+        float LocalPercentual = LocalActualTime / m_FadeDuration;
         // Past the end the value goes negative and the Alpha setter clamps it to 0.
         Alpha = 255 - 255 * LocalPercentual;
 
@@ -171,11 +170,10 @@ namespace Tron
         }
         else if ( ( time >= m_FadeTimeEnd + m_FadeStayStill ) && ( m_FadeOut == true ) )
         {
-          float Local_FadeDuration = m_FadeDuration;
           // For example, with fade end 12 and a hold of 3, time 16 with a duration of 2 gives 0.5,
           // so the brightness is 127.
           float Local_ActualTime = time - ( m_FadeTimeEnd + m_FadeStayStill );
-          float Local_Percentual = Local_ActualTime / Local_FadeDuration;
+          float Local_Percentual = Local_ActualTime / m_FadeDuration;
           Alpha = 255 - 255 * Local_Percentual;
 
           // Ausgabewerte berechnen
