@@ -180,7 +180,7 @@ namespace Archimedes
 			float a = 0;
 			float r = 0;
 			float t = 0;
-			int u = 0;
+			int alpha = 0;
 
 			Engine.BeginScene(System.Drawing.Color.Black);
 
@@ -248,7 +248,7 @@ namespace Archimedes
 			{
 				// Alpha rises by 2 per sprite, from 2 to 240, so the outer end of the arm is the
 				// most opaque.
-				u += 2;
+				alpha += 2;
 
 				a += 0.166f;
 
@@ -257,7 +257,7 @@ namespace Archimedes
 				// Subtracting time·0.05 turns the whole arm by 0.05 rad per second.
 				t = (float)(a + time * -0.05);
 
-				m_Dust[i].Alpha = u;
+				m_Dust[i].Alpha = alpha;
 				m_Dust[i].Red = 0;
 				m_Dust[i].Green = 0;
 				m_Dust[i].Blue = 255;
@@ -277,14 +277,14 @@ namespace Archimedes
 				m_Dust[i].Render(time);
 			}
 
-			// u and a are reset so that each group starts its spiral from the centre.
-			u = 0;
+			// alpha and a are reset so that each group starts its spiral from the centre.
+			alpha = 0;
 			a = 0;
 
 			// Inner cyan arm: the 0.8 factor gives radii of about 0.81 to 3.56.
 			for (int i = 500; i < 620; i++)
 			{
-				u += 2;
+				alpha += 2;
 
 				a += 0.166f;
 
@@ -292,7 +292,7 @@ namespace Archimedes
 
 				t = (float)(a + time * -0.05);
 
-				m_Dust[i].Alpha = u;
+				m_Dust[i].Alpha = alpha;
 				m_Dust[i].Red = 0;
 				m_Dust[i].Green = 255;
 				m_Dust[i].Blue = 255;
@@ -307,12 +307,12 @@ namespace Archimedes
 				m_Dust[i].Render(time);
 			}
 
-			u = 0;
+			alpha = 0;
 			a = 0;
 
 			for (int i = 120; i < 240; i++)
 			{
-				u += 2;
+				alpha += 2;
 
 				a += 0.166f;
 
@@ -320,7 +320,7 @@ namespace Archimedes
 
 				t = (float)(a + time * -0.05);
 
-				m_Dust[i].Alpha = u;
+				m_Dust[i].Alpha = alpha;
 				m_Dust[i].Red = 0;
 				m_Dust[i].Green = 0;
 				m_Dust[i].Blue = 255;
@@ -338,12 +338,12 @@ namespace Archimedes
 				m_Dust[i].Render(time);
 			}
 
-			u = 0;
+			alpha = 0;
 			a = 0;
 
 			for (int i = 380; i < 500; i++)
 			{
-				u += 2;
+				alpha += 2;
 
 				a += 0.166f;
 
@@ -351,7 +351,7 @@ namespace Archimedes
 
 				t = (float)(a + time * -0.05);
 
-				m_Dust[i].Alpha = u;
+				m_Dust[i].Alpha = alpha;
 				m_Dust[i].Red = 255;
 				m_Dust[i].Green = 0;
 				m_Dust[i].Blue = 255;
@@ -366,20 +366,20 @@ namespace Archimedes
 				m_Dust[i].Render(time);
 			}
 
-			u = 0;
+			alpha = 0;
 			a = 0;
 
 			// The white core uses a linear radius, 0.12·a, running from about 0.02 to 2.39 across
 			// 120 sprites, without the elliptical stretch.
 			for (int i = 240; i < 360; i++)
 			{
-				u += 2;
+				alpha += 2;
 				
 				a += 0.166f;
 
 				r = 0.12f * a;
 
-				m_Dust[i].Alpha = u;
+				m_Dust[i].Alpha = alpha;
 				m_Dust[i].Red = 255;
 				m_Dust[i].Green = 255;
 				m_Dust[i].Blue = 255;

@@ -27,10 +27,9 @@ namespace Tron
         private static float m_CinemaBorderHeight = 0;
         private static Hashtable m_Lights = new Hashtable();
         /// <summary>
-        /// Milliseconds per frame, not frames per second: the default 25 caps the loop at 40 frames
-        /// per second.
+        /// The default 25 caps the loop at 40 frames per second.
         /// </summary>
-        private static int m_MaxFPS = 25;
+        private static int m_FrameMilliseconds = 25;
         // Device slots the last SetupLights filled, so the next call can turn off those it no longer fills.
         private static int m_LightSlots = 0;
         #endregion
@@ -71,8 +70,8 @@ namespace Tron
         /// </summary>
         public static int MaxFPS
         {
-            get {return (1000/m_MaxFPS);}
-            set {m_MaxFPS = (1000 / value);}
+            get {return (1000/m_FrameMilliseconds);}
+            set {m_FrameMilliseconds = (1000 / value);}
         }
         #endregion 
 
@@ -448,12 +447,12 @@ namespace Tron
         }
 
         /// <summary>
-        /// Spins until m_MaxFPS milliseconds have passed since loopStartTime, which must come from
+        /// Spins until m_FrameMilliseconds have passed since loopStartTime, which must come from
         /// Environment.TickCount. The loop keeps the CPU busy while it waits.
         /// </summary>
         public static void LimiterFPS(float loopStartTime)
         {
-            while(Environment.TickCount - loopStartTime < m_MaxFPS)
+            while(Environment.TickCount - loopStartTime < m_FrameMilliseconds)
             {}
         }
         #endregion
