@@ -156,7 +156,7 @@ namespace Archimedes
         {
             float fAngle = 0.0f;
             float fRadius = 0.0f;
-            float fDown = 0.0f;
+            float fTurnedAngle = 0.0f;
             int alpha = 0;
             #region Render Start
             Engine.BeginScene(Color.Black);
@@ -254,14 +254,14 @@ namespace Archimedes
                 fRadius = 1.1f * (float)Math.Exp(0.075f * fAngle);
                 // Subtracting time*0.05 turns the whole spiral slowly; the per-sprite angle step
                 // keeps the sprites spaced along the arm.
-                fDown = (float)(fAngle + time * -0.05);
+                fTurnedAngle = (float)(fAngle + time * -0.05);
                 m_Dust[i].Alpha = alpha;
                 m_Dust[i].Red = 0;
                 m_Dust[i].Green = 0;
                 m_Dust[i].Blue = 255;
                 // X is stretched by 1.7 so the spiral is elliptical; Z is offset by 2.5 to centre
                 // it near the camera's X of 2.5, but on the Z axis.
-                m_Dust[i].Position = new Vector3((float)Math.Cos(fDown) * fRadius * 1.7f, 0, (float)Math.Sin(fDown) * fRadius + 2.5F);
+                m_Dust[i].Position = new Vector3((float)Math.Cos(fTurnedAngle) * fRadius * 1.7f, 0, (float)Math.Sin(fTurnedAngle) * fRadius + 2.5F);
                 // LookAt turns the sprite toward the camera's view direction before scaling and
                 // translation, so each flat sprite faces the viewer.
                 m_Dust[i].World = Matrix.RotationZ(Engine.DegToRad(time * -2)) * m_Dust[i].LookAt(Engine.ActiveCamera.Position - Engine.ActiveCamera.LookAt) * Matrix.Scaling(m_Dust[i].Size) * Matrix.Translation(m_Dust[i].Position);
@@ -278,14 +278,14 @@ namespace Archimedes
                 alpha = alpha + 2;
                 fAngle = fAngle + 0.166f;
                 fRadius = 1.1f * (float)Math.Exp(0.075f * fAngle);
-                fDown = (float)(fAngle + time * -0.05);
+                fTurnedAngle = (float)(fAngle + time * -0.05);
                 m_Dust[i].Alpha = alpha;
                 m_Dust[i].Red = 255;
                 m_Dust[i].Green = 255;
                 m_Dust[i].Blue = 255;
                 // Both axes are negated, which mirrors this cloud through the centre so the two
                 // arms interleave instead of overlapping.
-                m_Dust[i].Position = new Vector3((float)Math.Cos(fDown) * fRadius * -1.7f, 0, (float)Math.Sin(fDown) * fRadius * -1.0F + 2.5F);
+                m_Dust[i].Position = new Vector3((float)Math.Cos(fTurnedAngle) * fRadius * -1.7f, 0, (float)Math.Sin(fTurnedAngle) * fRadius * -1.0F + 2.5F);
                 // This cloud spins at 7 degrees per second against -2 for the blue one, so the two
                 // drift past each other.
                 m_Dust[i].World = Matrix.RotationZ(Engine.DegToRad(time * 7)) * m_Dust[i].LookAt(Engine.ActiveCamera.Position - Engine.ActiveCamera.LookAt) * Matrix.Scaling(m_Dust[i].Size) * Matrix.Translation(m_Dust[i].Position);

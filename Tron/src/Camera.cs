@@ -150,7 +150,7 @@ namespace Tron {
                     {
                         return this;
                     }
-                    nextTime = thisKeyFrame.Time + thisKeyFrame.CurveRunTime - thisKeyFrame.Time;
+                    nextTime = thisKeyFrame.CurveRunTime;
                     if(nextTime == 0)
                         nextTime = 1;
                     // perc runs from 0 to 1 over CurveRunTime, so the curve starts at P1 and ends

@@ -394,15 +394,15 @@ namespace Tron
 		    switch(light.GetType().ToString()) 
 		    {
 				case "Tron.PointLight":
-				    m_Lights.Add(name, (PointLight)light);
+				    m_Lights.Add(name, light);
 				    break;
 	
 				case "Tron.DirectionalLight":
-				    m_Lights.Add(name, (DirectionalLight)light);
+				    m_Lights.Add(name, light);
 				    break;
 	
 				case "Tron.SpotLight":
-				    m_Lights.Add(name, (SpotLight)light);
+				    m_Lights.Add(name, light);
 				    break;
 		    }
 		}

@@ -185,8 +185,7 @@ namespace Tron
 					return m_World;
 
 				case KeyFrameType.Curved:
-					// Time cancels out, so this is CurveRunTime.
-					duration = keyFrame.Time + keyFrame.CurveRunTime - keyFrame.Time;
+					duration = keyFrame.CurveRunTime;
 					if (duration == 0)
 						duration = 1;
 

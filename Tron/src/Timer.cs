@@ -93,7 +93,7 @@ namespace Tron
         QueryPerformanceCounter( ref m_CurrentTime );
         // Ticks divided by ticks per second gives seconds, and multiplying by 1000 gives
         // milliseconds. For example, 30,000 ticks at 3,000,000 per second is 10 ms.
-        m_ElapsedMilliseconds = ( (double) ( m_CurrentTime - m_LastTime ) / (double) m_TicksPerSecond * 1000 );
+        m_ElapsedMilliseconds = ( (double) ( m_CurrentTime - m_LastTime ) / m_TicksPerSecond * 1000 );
         m_LastTime = m_CurrentTime;
         return m_ElapsedMilliseconds;
       }
