@@ -33,7 +33,6 @@ namespace Archimedes
         //--------------------------------------------------
         public static void Init()
         {
-            float i = 0;
             int j;
 
             //set up light
@@ -73,7 +72,6 @@ namespace Archimedes
             //init flare stream
             for (j = 0; j < 180; j++)
             {
-                i += 0.08f;
                 m_FlareStream[j] = new Tron.Sprite();
                 // Starting Theta at the index spreads the 180 flares evenly over 0–179 degrees, so
                 // the stream is full from the first frame.

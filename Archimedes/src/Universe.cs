@@ -715,7 +715,7 @@ namespace Archimedes
 			f.CurveRunTime = 19;
 			f.LookAtStart = new Microsoft.DirectX.Vector3(30, 0, 0);
 			f.LookAtEnd = new Microsoft.DirectX.Vector3(0, 0, 0);
-			f.P4 = new Microsoft.DirectX.Vector3(3.5f, 20, -100);
+			f.P1 = new Microsoft.DirectX.Vector3(3.5f, 20, -100);
 			f.P2 = new Microsoft.DirectX.Vector3(3.5f, 18, -80);
 			f.P3 = new Microsoft.DirectX.Vector3(3.5f, 16, -60);
 			f.P4 = new Microsoft.DirectX.Vector3(3.5f, 14, -40);
